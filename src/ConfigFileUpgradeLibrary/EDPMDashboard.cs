@@ -19,8 +19,8 @@ namespace ConfigFileUpgradeLibrary
         private const string OffsiteEnabledKey = "OffsiteProtectionEnabledSupportUrl";
         private const string OffsiteDisabledKey = "OffsiteProtectionDisabledSupportUrl";
         //offsite URL values to be added
-        private const string CancelOffsiteURLValue = "http://cancel-offsite.example";
-        private const string SignupForOffsiteURLValue = "http://offsite.example";
+        private const string CancelOffsiteURLValue = "http://Cancelcloudconnected.edpm.lanviro.com";
+        private const string SignupForOffsiteURLValue = "http://Cloudconnected.edpm.lanviro.com";
 
         /// <summary>
         ///     Default constructor that does nothing but set up the necessary inheritence between parent and child classes
