@@ -10,7 +10,7 @@ namespace ConfigFileUpgradeLibrary
         private string fileName;
 
         /// <summary>
-        /// Make it impossible to create an instance without a config file.
+        /// Constructor for the configuration file that LoadFile reads and SaveFile writes.
         /// </summary>
         /// <param name="fileName">The configuration file to load and save.</param>
         public ConfigFileProcesser(string fileName)
