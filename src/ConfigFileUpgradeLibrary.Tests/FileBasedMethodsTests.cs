@@ -151,6 +151,11 @@ namespace ConfigFileUpgradeLibrary.Tests
             string file = WriteWebConfig(VisualStudioNamespace);
             new EDPMConsole().addLocalAdministratorsToLdapGroups(file);
             Assert.AreEqual("Domain Admins, Administrators", Attribute(file, "//configuration/Plugins/Authentication/Plugin/domain", "groups"));
+
+            // an empty group list gets the group alone
+            file = WriteFile(WebConfig.Replace(@"groups=""Domain Admins""", @"groups="""""));
+            new EDPMConsole().addLocalAdministratorsToLdapGroups(file);
+            Assert.AreEqual("Administrators", Attribute(file, "//configuration/Plugins/Authentication/Plugin/domain", "groups"));
         }
 
         [Test]
@@ -189,9 +194,9 @@ namespace ConfigFileUpgradeLibrary.Tests
         }
 
         [Test]
-        public void LogSettingsUpdatesASystemDiagnosticsSwitchInTheFile()
+        public void LogSettingsUpdatesASystemDiagnosticsSwitchInAFileWithTheDefaultNamespace()
         {
-            string file = WriteWebConfig();
+            string file = WriteWebConfig(VisualStudioNamespace);
             Assert.AreEqual(1, new LogSettings().UpdateSystemDiagnostics(file, "UI.TraceLevel", "4"));
             Assert.AreEqual("4", Attribute(file, "//configuration/system.diagnostics/switches/add[@name='UI.TraceLevel']", "value"));
         }
@@ -273,13 +278,13 @@ namespace ConfigFileUpgradeLibrary.Tests
         [Test]
         public void PortalConfigUpdatesAnNLogFileAndKeepsItsNamespace()
         {
-            string nlog = @"<nlog xmlns=""http://www.nlog-project.org/schemas/NLog.xsd""><targets>" +
+            string nlog = @"<nlog xmlns=""http://www.nlog-project.org/schemas/NLog.xsd""><targets><default-target-parameters keepFileOpen=""false"" />" +
                 @"<target name=""file"" fileName=""C:\old.log"" archiveFileName=""C:\old.{#}.log"" /></targets></nlog>";
             string file = WriteFile(nlog);
 
             Assert.AreEqual(1, new PortalConfig().UpdateNLogFileLocationAndArchiveInNlog(file, "file", @"D:\app.log", @"D:\app.{#}.log"));
 
-            XmlElement target = (XmlElement)Load(file).DocumentElement.FirstChild.FirstChild;
+            XmlElement target = (XmlElement)Load(file).DocumentElement.FirstChild.LastChild;
             Assert.AreEqual("http://www.nlog-project.org/schemas/NLog.xsd", target.NamespaceURI);
             Assert.AreEqual(@"D:\app.log", target.GetAttribute("fileName"));
             Assert.AreEqual(@"D:\app.{#}.log", target.GetAttribute("archiveFileName"));
@@ -360,9 +365,9 @@ namespace ConfigFileUpgradeLibrary.Tests
         }
 
         [Test]
-        public void PropagationClientPointsTheRemotingClientAtTheServerInTheFile()
+        public void PropagationClientPointsTheRemotingClientAtTheServerInAFileWithTheDefaultNamespace()
         {
-            string file = WriteWebConfig();
+            string file = WriteWebConfig(VisualStudioNamespace);
             Assert.AreEqual(1, new PropagationClient().UpdateClientSettings(file, "localhost", "7788"));
             Assert.AreEqual("tcp://localhost:7788/PropagationRmt",
                 Attribute(file, "//configuration/system.runtime.remoting/application/client/wellknown", "url"));
@@ -394,9 +399,9 @@ namespace ConfigFileUpgradeLibrary.Tests
         }
 
         [Test]
-        public void UniqueConfigFunctionCallsAddsHttpHandlersToTheFile()
+        public void UniqueConfigFunctionCallsAddsHttpHandlersToAFileWithTheDefaultNamespace()
         {
-            string file = WriteWebConfig();
+            string file = WriteWebConfig(VisualStudioNamespace);
             UniqueConfigFunctionCalls calls = new UniqueConfigFunctionCalls();
             Assert.AreEqual(1, calls.AddhttpHandlerToFile(file, "Handler", "*.axd", "GET"));
             Assert.AreEqual(1, calls.AddhttpHandlerToFileWithValidation(file, "Checked", "false", "*.ashx", "*"));
@@ -406,9 +411,9 @@ namespace ConfigFileUpgradeLibrary.Tests
         }
 
         [Test]
-        public void UniqueConfigFunctionCallsAddsAnHttpHandlerRemovalToTheFile()
+        public void UniqueConfigFunctionCallsAddsAnHttpHandlerRemovalToAFileWithTheDefaultNamespace()
         {
-            string file = WriteWebConfig();
+            string file = WriteWebConfig(VisualStudioNamespace);
             Assert.AreEqual(1, new UniqueConfigFunctionCalls().AddhttpHandlerRemovalToFile(file, "*.asmx", "*"));
             Assert.AreEqual("*", Attribute(file, "//configuration/system.web/httpHandlers/remove[@path='*.asmx']", "verb"));
         }

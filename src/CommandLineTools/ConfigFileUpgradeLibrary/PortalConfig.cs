@@ -613,7 +613,7 @@ namespace ConfigFileUpgradeLibrary
                 {
                     foreach (XmlNode othernode in node)
                     {
-                        if (othernode.Attributes != null  && othernode.Attributes["name"].Value == targetName)
+                        if (othernode.Attributes != null  && othernode.Attributes["name"] != null && othernode.Attributes["name"].Value == targetName)
                         {
                             selectedNode = othernode;
                             break;

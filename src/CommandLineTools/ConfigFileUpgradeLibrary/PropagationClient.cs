@@ -29,6 +29,7 @@ namespace ConfigFileUpgradeLibrary
         public int UpdateClientSettings(String filename, String serverIP, String port)
         {
             // Load the document to be passed in
+            new FileSanitization().SanitizeInvalidNamespace(filename);
             doc.XmlResolver = null;
             doc.Load(filename);
 

@@ -161,6 +161,9 @@ namespace ConfigFileUpgradeLibrary
         /// <exception cref="Exception">System.Exception thrown if the switch cannot be written.</exception>
         public int UpdateSystemDiagnostics(string filename, string switchName, string value)
         {
+            FileSanitization sanitizeFile = new FileSanitization();
+            sanitizeFile.SanitizeInvalidNamespace(filename);
+
             doc.Load(filename);
             int result = ApplyUpdateSystemDiagnostics(doc, switchName, value);
             doc.Save(filename);

@@ -57,7 +57,8 @@ namespace ConfigFileUpgradeLibrary
                 }
             }
 
-            configManager.ModifyXMLNodeAttribute(LdapDomainXPath, "groups", groups + ", " + AdministratorsGroup, CreateMode.DoNotCreateIfNotExist);
+            configManager.ModifyXMLNodeAttribute(LdapDomainXPath, "groups",
+                groups.Length == 0 ? AdministratorsGroup : groups + ", " + AdministratorsGroup, CreateMode.DoNotCreateIfNotExist);
         }
     }
 }

@@ -29,6 +29,7 @@ namespace ConfigFileUpgradeLibrary
       {
 
          System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
+         new FileSanitization().SanitizeInvalidNamespace(filename);
          xmldoc.Load(filename);
          XMLConfigManager webCfgManager = new XMLConfigManager(xmldoc);
          int result = ApplyAddhttpHandlerToFile(xmldoc, typeAttribute, null, pathAttribute, verbAttribute);
@@ -56,6 +57,7 @@ namespace ConfigFileUpgradeLibrary
       {
 
          System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
+         new FileSanitization().SanitizeInvalidNamespace(filename);
          xmldoc.Load(filename);
          XMLConfigManager webCfgManager = new XMLConfigManager(xmldoc);
          int result = ApplyAddhttpHandlerToFile(xmldoc, typeAttribute, validate, pathAttribute, verbAttribute);
@@ -141,6 +143,7 @@ namespace ConfigFileUpgradeLibrary
          string verbAttribute)
       {
          System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
+         new FileSanitization().SanitizeInvalidNamespace(filename);
          xmldoc.Load(filename);
          XMLConfigManager webCfgManager = new XMLConfigManager(xmldoc);
          int result = ApplyRemovehttpHandlerToFile(xmldoc, pathAttribute, verbAttribute);
