@@ -193,13 +193,13 @@ namespace ConfigFileUpgradeLibrary
                 if (root != null && rootchild != null)
                 {
                     XmlElement node = doc.SelectSingleNode("//configuration/appSettings/add[@key=" + XPathLiteral(keyName) + "]") as XmlElement;
-                    string ValueChecker = node.GetAttribute("value");
+                    string oldValue = node.GetAttribute("value");
 
                     //Create a new node, change the key to the value passed in by FutureUpdates and use the old "value" variable  
                     //for the new node value
                     XmlElement new_child = doc.CreateElement("add");
                     new_child.SetAttribute("key", value);
-                    new_child.SetAttribute("value", ValueChecker);
+                    new_child.SetAttribute("value", oldValue);
 
                     //Replace the node
                     root.ReplaceChild(new_child, rootchild);

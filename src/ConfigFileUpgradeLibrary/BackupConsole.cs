@@ -139,12 +139,12 @@ namespace ConfigFileUpgradeLibrary
             }
 
             XmlElement customErrorsLocation = xmlDoc.CreateElement("location");
-            XmlElement webCrovider = xmlDoc.CreateElement("system.web");
+            XmlElement systemWeb = xmlDoc.CreateElement("system.web");
             XmlElement customErrors = xmlDoc.CreateElement("customErrors");
             customErrors.SetAttribute("mode", "Off");
 
-            webCrovider.AppendChild(customErrors);
-            customErrorsLocation.AppendChild(webCrovider);
+            systemWeb.AppendChild(customErrors);
+            customErrorsLocation.AppendChild(systemWeb);
 
             customErrorsLocation.SetAttribute("path", "Pages/Wizards/RestoreWizardPages/Restore.asmx");
 

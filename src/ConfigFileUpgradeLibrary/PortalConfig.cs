@@ -537,16 +537,16 @@ namespace ConfigFileUpgradeLibrary
             {
                 if (node.Name == "nlog")
                 {
-                    foreach (XmlNode node2 in node)
+                    foreach (XmlNode nlogChild in node)
                     {
-                        if (node2.Name == "targets")
+                        if (nlogChild.Name == "targets")
                         {
                             // Loop through until you finde the target node with the name attribute passed in
-                            foreach (XmlNode otherNode in node2)
+                            foreach (XmlNode targetsChild in nlogChild)
                             {
-                                if (otherNode.Name == "target" && otherNode.Attributes != null && otherNode.Attributes["name"].Value == targetName)
+                                if (targetsChild.Name == "target" && targetsChild.Attributes != null && targetsChild.Attributes["name"].Value == targetName)
                                 {
-                                    target = otherNode;
+                                    target = targetsChild;
                                     break;
                                 }
                             }
@@ -611,11 +611,11 @@ namespace ConfigFileUpgradeLibrary
             {
                 if (node.Name == "targets")
                 {
-                    foreach (XmlNode othernode in node)
+                    foreach (XmlNode targetsChild in node)
                     {
-                        if (othernode.Attributes != null  && othernode.Attributes["name"] != null && othernode.Attributes["name"].Value == targetName)
+                        if (targetsChild.Attributes != null  && targetsChild.Attributes["name"] != null && targetsChild.Attributes["name"].Value == targetName)
                         {
-                            selectedNode = othernode;
+                            selectedNode = targetsChild;
                             break;
                         }
                     }

@@ -94,16 +94,16 @@ namespace ConfigFileUpgradeLibrary
                 // Update the node selected
                 if (doc.SelectSingleNode("//configuration/system.runtime.remoting/application/client[@url]") != null)
                 {
-                    XmlElement e = doc.SelectSingleNode("//configuration/system.runtime.remoting/application/client[@url]") as XmlElement;
-                    e.SetAttribute("url", "tcp://" + serverIP + ":" + port);
+                    XmlElement client = doc.SelectSingleNode("//configuration/system.runtime.remoting/application/client[@url]") as XmlElement;
+                    client.SetAttribute("url", "tcp://" + serverIP + ":" + port);
                 }
 
                 // update the other node with the same identifier
                 if (clientConfigNode != null)
                 {
-                    XmlElement e2 = doc.SelectSingleNode("//configuration/system.runtime.remoting/application/client/wellknown") as XmlElement;
-                    e2.SetAttribute("type", "TalviVel.WebCC.PropagationRmt.PropagationManager, TalviVel.WebCC.PropagationRmt");
-                    e2.SetAttribute("url", "tcp://" + serverIP + ":" + port + "/PropagationRmt");
+                    XmlElement wellknown = doc.SelectSingleNode("//configuration/system.runtime.remoting/application/client/wellknown") as XmlElement;
+                    wellknown.SetAttribute("type", "TalviVel.WebCC.PropagationRmt.PropagationManager, TalviVel.WebCC.PropagationRmt");
+                    wellknown.SetAttribute("url", "tcp://" + serverIP + ":" + port + "/PropagationRmt");
                 }
             }
             catch (Exception)
