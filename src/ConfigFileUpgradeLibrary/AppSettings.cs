@@ -148,7 +148,7 @@ namespace ConfigFileUpgradeLibrary
                     root.ReplaceChild(new_child, rootchild);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 throw new Exception("Failed to add appSetting.");
             }
@@ -205,7 +205,7 @@ namespace ConfigFileUpgradeLibrary
                     root.ReplaceChild(new_child, rootchild);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 throw new Exception("Failed to modify key of appSetting.");
             }
@@ -247,7 +247,7 @@ namespace ConfigFileUpgradeLibrary
                     root.RemoveChild(rootchild);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 throw new Exception("Failed to delete appSetting.");
             }

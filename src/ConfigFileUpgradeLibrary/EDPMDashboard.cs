@@ -128,7 +128,7 @@ namespace ConfigFileUpgradeLibrary
                 appnode.InsertAfter(newUrlOffEnabledChild, appnode.LastChild);
                 appnode.InsertAfter(newUrlOffDisabledChild, appnode.LastChild);
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }

@@ -65,7 +65,7 @@ namespace ConfigFileUpgradeLibrary
 
 
             // Attempt to retrieve the selected nodes & the connectionStrings node
-            XmlNode connectionStringsNode = doc.SelectSingleNode("//configuration/connectionStrings") as XmlElement;
+            XmlNode connectionStringsNode = doc.SelectSingleNode("//configuration/connectionStrings");
             XmlNode selectedNode = doc.SelectSingleNode("//configuration/connectionStrings/add[@name='" + name + "']");
 
             // If the connectionStrings node doesn't exist, create it
@@ -149,7 +149,7 @@ namespace ConfigFileUpgradeLibrary
             }
 
             // Attempt to retrieve the selected nodes & the parent node incase they don't exist
-            XmlNode clientNode = doc.SelectSingleNode("//configuration/system.serviceModel/client") as XmlElement;
+            XmlNode clientNode = doc.SelectSingleNode("//configuration/system.serviceModel/client");
             XmlNode selectedNode = doc.SelectSingleNode("//configuration/system.serviceModel/client/endpoint[@name='" + name + "']");
 
             // If the selected node did not exist, fail, otherwise make modifications
@@ -207,7 +207,7 @@ namespace ConfigFileUpgradeLibrary
             }
 
             // Attempt to retrieve the selected node
-            XmlNode selectedNode = doc.SelectSingleNode("//configuration/TalviVelRestService") as XmlElement;
+            XmlNode selectedNode = doc.SelectSingleNode("//configuration/TalviVelRestService");
 
             // If the selected node did not exist, fail, otherwise make modifications
             if (selectedNode != null && selectedNode.Attributes != null)
@@ -329,7 +329,7 @@ namespace ConfigFileUpgradeLibrary
             }
 
             // Attempt to retrieve the selected node
-            XmlNode selectedNode = doc.SelectSingleNode("//configuration/system.serviceModel/behaviors/endpointBehaviors/behavior[@name='hiveEndpointBehavior']/clientCredentials/clientCertificate") as XmlElement;
+            XmlNode selectedNode = doc.SelectSingleNode("//configuration/system.serviceModel/behaviors/endpointBehaviors/behavior[@name='hiveEndpointBehavior']/clientCredentials/clientCertificate");
 
             // If the selected node did not exist, fail, otherwise make modifications
             if (selectedNode != null && selectedNode.Attributes != null)
@@ -389,7 +389,7 @@ namespace ConfigFileUpgradeLibrary
             }
 
             // Attempt to retrieve the selected node
-            XmlNode selectedNode = doc.SelectSingleNode("//configuration/Logging") as XmlElement;
+            XmlNode selectedNode = doc.SelectSingleNode("//configuration/Logging");
 
             // If the selected node did not exist, fail, otherwise make modifications
             if (selectedNode != null && selectedNode.Attributes != null)
@@ -1087,11 +1087,6 @@ namespace ConfigFileUpgradeLibrary
                         }
                     }
                 }
-            }
-           
-            if (returnValue == null)
-            {
-                return null;
             }
 
             // return the attribute from the node passed.

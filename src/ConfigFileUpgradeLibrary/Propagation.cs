@@ -8,7 +8,7 @@ namespace ConfigFileUpgradeLibrary
    /// </summary>
    public class Propagation
    {
-      System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+      XmlDocument doc = new XmlDocument();
 
       /// <summary>
       /// Constructor
@@ -27,7 +27,7 @@ namespace ConfigFileUpgradeLibrary
       public int UpdateChannelSettings(string filename)
       {
          ConfigFileProcesser cfgProc = new ConfigFileProcesser(filename);
-         System.Xml.XmlDocument xmlDoc = cfgProc.LoadFile();
+         XmlDocument xmlDoc = cfgProc.LoadFile();
          int result = ApplyUpdateChannelSettings(xmlDoc);
 
          if (result > 0)
@@ -44,7 +44,7 @@ namespace ConfigFileUpgradeLibrary
       /// <returns>Success/Fail</returns>
       internal int ApplyUpdateChannelSettings
          (
-         System.Xml.XmlDocument xmlDoc
+         XmlDocument xmlDoc
          )
       {
          if (xmlDoc == null)
@@ -52,8 +52,7 @@ namespace ConfigFileUpgradeLibrary
             return -2;
          }
 
-         int Res = AdjustChannelSettings(xmlDoc);
-         return Res;
+         return AdjustChannelSettings(xmlDoc);
       }//end ApplyUpdateChannelSettings
 
       /// <summary>
@@ -62,7 +61,7 @@ namespace ConfigFileUpgradeLibrary
       /// </summary>
       /// <param name="xmlDoc">Xml Docucment</param>
       /// <returns>Disk Safe Error Codes</returns>
-      internal int AdjustChannelSettings(System.Xml.XmlDocument xmlDoc)
+      internal int AdjustChannelSettings(XmlDocument xmlDoc)
       {
          if (xmlDoc == null)
          {
@@ -73,19 +72,19 @@ namespace ConfigFileUpgradeLibrary
          xe_channel.SetAttribute("ref", "tcp");
          xe_channel.SetAttribute("port", "16254");
 
-         System.Xml.XmlElement xe_serverProviders = 
+         XmlElement xe_serverProviders = 
             xmlDoc.CreateElement("serverProviders");
             
-         System.Xml.XmlElement xe_formatter = xmlDoc.CreateElement("formatter");
+         XmlElement xe_formatter = xmlDoc.CreateElement("formatter");
          xe_formatter.SetAttribute("ref", "binary");
          xe_formatter.SetAttribute("typeFilterLevel", "Full");
 
          xe_serverProviders.AppendChild(xe_formatter);
          xe_channel.AppendChild(xe_serverProviders);
 
-         System.Xml.XmlNode nodeChannel =
+         XmlNode nodeChannel =
             xmlDoc.SelectSingleNode("/configuration/system.runtime.remoting/application/channels/channel");
-         System.Xml.XmlNode nodeChannels =
+         XmlNode nodeChannels =
             xmlDoc.SelectSingleNode("/configuration/system.runtime.remoting/application/channels");
 
          if (nodeChannels == null)

@@ -28,10 +28,9 @@ namespace ConfigFileUpgradeLibrary
          string pathAttribute, string verbAttribute)
       {
 
-         System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
+         XmlDocument xmldoc = new XmlDocument();
          new FileSanitization().SanitizeInvalidNamespace(filename);
          xmldoc.Load(filename);
-         XMLConfigManager webCfgManager = new XMLConfigManager(xmldoc);
          int result = ApplyAddhttpHandlerToFile(xmldoc, typeAttribute, null, pathAttribute, verbAttribute);
 
          if (result > 0)
@@ -56,10 +55,9 @@ namespace ConfigFileUpgradeLibrary
          string validate, string pathAttribute, string verbAttribute)
       {
 
-         System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
+         XmlDocument xmldoc = new XmlDocument();
          new FileSanitization().SanitizeInvalidNamespace(filename);
          xmldoc.Load(filename);
-         XMLConfigManager webCfgManager = new XMLConfigManager(xmldoc);
          int result = ApplyAddhttpHandlerToFile(xmldoc, typeAttribute, validate, pathAttribute, verbAttribute);
 
          if (result > 0)
@@ -125,7 +123,7 @@ namespace ConfigFileUpgradeLibrary
                return 0;
             }
          }
-         catch (Exception e)
+         catch (Exception)
          {
             throw new Exception("Failed to add node into httpHandlers.");
          }
@@ -142,10 +140,9 @@ namespace ConfigFileUpgradeLibrary
       public int AddhttpHandlerRemovalToFile(string filename, string pathAttribute, 
          string verbAttribute)
       {
-         System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
+         XmlDocument xmldoc = new XmlDocument();
          new FileSanitization().SanitizeInvalidNamespace(filename);
          xmldoc.Load(filename);
-         XMLConfigManager webCfgManager = new XMLConfigManager(xmldoc);
          int result = ApplyRemovehttpHandlerToFile(xmldoc, pathAttribute, verbAttribute);
 
          if (result > 0)
@@ -207,7 +204,7 @@ namespace ConfigFileUpgradeLibrary
                return 0;
             }
          }
-         catch (Exception e)
+         catch (Exception)
          {
             throw new Exception("Failed to add node into httpHandlers.");
          }

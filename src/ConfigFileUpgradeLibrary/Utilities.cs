@@ -20,11 +20,11 @@ namespace ConfigFileUpgradeLibrary
 
       GarbledData.Trim('\0');
 
-      if (GarbledData.IndexOf(Convert.ToChar(0)) == -1)
+      if (GarbledData.IndexOf('\0') == -1)
       {
         return GarbledData;
       }
-      return GarbledData.Substring(0, GarbledData.IndexOf(Convert.ToChar(0)));
+      return GarbledData.Substring(0, GarbledData.IndexOf('\0'));
 
     }
     #endregion // Data Cleaning
