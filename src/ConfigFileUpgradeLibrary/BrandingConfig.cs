@@ -78,8 +78,8 @@ namespace ConfigFileUpgradeLibrary
                 root.ReplaceChild(new_child, rootchild);
 
             }
-            //return argument to indicate function success
-            return 1;
+            //return argument to indicate function success, or 0 when there is no BrandingInfo to add to
+            return root == null ? 0 : 1;
         }
     }
 }

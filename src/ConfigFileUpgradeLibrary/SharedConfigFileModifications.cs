@@ -178,9 +178,12 @@ namespace ConfigFileUpgradeLibrary
             }
 
             // Check to see if the location node path is equal to the specified path
-            if (xmlDoc.SelectSingleNode("/configuration/location[@path='" + path + "']") != null)
+            foreach (XmlElement location in xmlDoc.SelectNodes("/configuration/location"))
             {
-                return 0; // Files already up to date
+                if (location.GetAttribute("path") == path)
+                {
+                    return 0; // Files already up to date
+                }
             }
 
             // Create location node with the path provided

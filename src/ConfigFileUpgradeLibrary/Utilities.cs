@@ -18,7 +18,7 @@ namespace ConfigFileUpgradeLibrary
     public string CleanNullCharactersAndExtraAppendedDataFromInstallShieldData(string GarbledData)
     {
 
-      GarbledData.Trim('\0');
+      GarbledData = GarbledData.Trim('\0');
 
       if (GarbledData.IndexOf('\0') == -1)
       {
