@@ -1138,6 +1138,7 @@ namespace ConfigFileUpgradeLibrary.Tests
             XmlDocument doc = new XmlDocument();
             ArrayList attributeList = new ArrayList();
             attributeList.Add("test");
+            attributeList.Add("value");
             Assert.That(objectUnderTest.AddElementInSetNamespaceConfig(doc, "elementParent", "elementName", attributeList, "namespace", "") == -1);
         }
 

@@ -304,7 +304,7 @@ namespace ConfigFileUpgradeLibrary.Tests
             "' and @assembly=\"assembly\"]") != null);
 
          Assert.That(xDoc.SelectSingleNode
-                     ("//configuration/system.web/pages/controls/add[@tagPrefix=\"tagprefix\" and @namespace='" + namespace1 +
+                     ("//configuration/system.web/pages/controls/add[@tagPrefix=\"tagprefix\" and @namespace='" + namespace2 +
                      "' and @assembly=\"assembly\"]") != null);
       }//CanAddPageControlsWhenSettingsAreThereDoesNothing
 
